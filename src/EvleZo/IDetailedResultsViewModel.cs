@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MethodicDescriptionLib;
-using Utilities;
 using Wintellect.PowerCollections;
 
 namespace EvleZo

@@ -374,27 +374,19 @@ namespace EvleZo
         /// <param name="flowDoc">Документ, в котором идет отображение.</param>
         private static void CreateAdditionalResultsTable(Dictionary<string, Dictionary<string, string>> dataResults, string title, FlowDocument flowDoc)
         {
-            // With rotated tables on, this overload adds nothing to the document; only the other
-            // branch emits a table.
-            if (UseRotatedTables)
+            var sumDataResults = new List<Pair<string, Dictionary<string, Dictionary<string, string>>>>();
+            foreach (KeyValuePair<string, Dictionary<string, string>> item in dataResults)
             {
+                sumDataResults.Add(
+                    new Pair<string, Dictionary<string, Dictionary<string, string>>>(
+                        item.Key,
+                        new Dictionary<string, Dictionary<string, string>>
+                            {
+                                { DetailedResultsRes.Value, item.Value }
+                            }));
             }
-            else
-            {
-                var sumDataResults = new List<Pair<string, Dictionary<string, Dictionary<string, string>>>>();
-                foreach (KeyValuePair<string, Dictionary<string, string>> item in dataResults)
-                {
-                    sumDataResults.Add(
-                        new Pair<string, Dictionary<string, Dictionary<string, string>>>(
-                            item.Key,
-                            new Dictionary<string, Dictionary<string, string>>
-                                {
-                                    { DetailedResultsRes.Value, item.Value }
-                                }));
-                }
 
-                CreateAdditionalResultsTable(sumDataResults, title, flowDoc);
-            }
+            CreateAdditionalResultsTable(sumDataResults, title, flowDoc);
         }
 
         /// <summary>
@@ -817,9 +809,9 @@ namespace EvleZo
                                 channelIdCell.Blocks.FirstBlock.Margin = new Thickness(30, 0, 5, 0);
                                 sampleChannelResultsValueRow.Cells.Add(channelIdCell);
                                 table2RowGroup.Rows.Add(sampleChannelResultsValueRow);
-                                for (int i = 0; i < headerRow.Cells.Count - additionalInfoColumnNumber; i++)
+                                for (int i = 0; i < headerRow.Cells.Count - 1; i++)
                                 {
-                                    sampleChannelResultsValueRow.Cells.Add(new TableCell());
+                                    sampleChannelResultsValueRow.Cells.Add(CreateCell(string.Empty));
                                 }
 
                                 resultRows.Add(sampleChannelResultsRow.Key, sampleChannelResultsValueRow);
@@ -1409,7 +1401,7 @@ namespace EvleZo
                 // This assumes every row in the group has a cell at this index whose first block
                 // is a Paragraph starting with a Run. Every row produced by CreateCell,
                 // CreateHeaderCell and the sample rows meets this. Empty TableCell fillers would
-                // fail the cast, but only caption columns are measured.
+                // fail the cast, so fillers that can stand in a caption column use CreateCell.
                 TableCell currentCell = row.Cells[cellIndex];
                 var formattedText = new FormattedText(
                     ((Run)((Paragraph)currentCell.Blocks.FirstBlock).Inlines.FirstInline).Text,

@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
+using DataGridCell = System.Windows.Controls.DataGridCell;
 
 namespace CalculationDebugger.View
 {

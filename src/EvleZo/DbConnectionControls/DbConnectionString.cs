@@ -150,7 +150,7 @@ namespace EvleZo.DbConnectionControls
 
             foreach (var param in _connectionParamsNotInConnectionString)
             {
-                builder.Append(param);
+                builder.Append(param).Append(';');
             }
 
             return builder.ToString();
