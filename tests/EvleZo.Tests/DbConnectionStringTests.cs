@@ -43,6 +43,15 @@ namespace EvleZo.Tests
         }
 
         [Fact]
+        public void BarePieceIsKeptAndBlankPieceIsSkipped()
+        {
+            var connection = new DbConnectionString("Server=db1;Pooling;Database=lab; ");
+
+            Assert.Equal("lab", connection.DbName);
+            Assert.Equal("Server=db1;Database=lab;Pooling;", connection.ToString());
+        }
+
+        [Fact]
         public void UnknownSettingsAreDroppedWhenNotStored()
         {
             var connection = new DbConnectionString("Server=db1;Port=3306", false);

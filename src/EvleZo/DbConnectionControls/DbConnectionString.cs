@@ -83,14 +83,15 @@ namespace EvleZo.DbConnectionControls
 
                 foreach (var param in paramsTemp)
                 {
-                    // Skips the empty pieces left by ";;" or a trailing ';'.
-                    if (!string.IsNullOrEmpty(param))
+                    // Skips the empty or blank pieces left by ";;" or a trailing ';'.
+                    if (!string.IsNullOrWhiteSpace(param))
                     {
-                        // The limit of two keeps '=' inside values, so "Pwd=a=b" gives "a=b".
+                        // The limit of two keeps '=' inside values, so "Pwd=a=b" gives "a=b";
+                        // a piece without '=' has an empty value.
                         var paramTemp = param.Split(new char[] {'='}, 2);
 
                         var paramName = paramTemp[0].Trim();
-                        var paramValue = paramTemp[1].Trim();
+                        var paramValue = paramTemp.Length > 1 ? paramTemp[1].Trim() : string.Empty;
 
                         if (paramName == "Pwd")
                         {
