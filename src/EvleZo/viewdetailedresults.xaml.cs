@@ -400,9 +400,8 @@ namespace EvleZo
             if (UseRotatedTables)
             {
                 var table = new List<Pair<SampleDetailedInfo, Dictionary<string, Dictionary<string, Dictionary<string, string>>>>>();
-                foreach (var item in dataResults)
+                foreach (var sample in dataResults)
                 {
-                    var sample = item;
                     var tableItem = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
                     var channelData = new Dictionary<string, Dictionary<string, string>>();
 
@@ -423,9 +422,8 @@ namespace EvleZo
             else
             {
                 var sumDataResults = new List<Pair<string, Dictionary<string, Dictionary<string, string>>>>();
-                foreach (var item in dataResults)
+                foreach (var sample in dataResults)
                 {
-                    var sample = item;
                     sumDataResults.Add(new Pair<string, Dictionary<string, Dictionary<string, string>>>(
                         sample.First.Name,
                         new Dictionary<string, Dictionary<string, string>> { { DetailedResultsRes.Value, sample.Second } }));
@@ -1038,9 +1036,8 @@ namespace EvleZo
             var columnResultDictionary = new Dictionary<string, Dictionary<string, Dictionary<string, Pair<int, int>>>>();
 
             // Проход по всей таблице для получения списка колонок заголовка
-            foreach (var item in sampleResults)
+            foreach (var sample in sampleResults)
             {
-                var sample = item;
                 foreach (var channelDictionary in sample.Second)
                 {
                     Dictionary<string, Dictionary<string, Pair<int, int>>> channelResults;
@@ -1121,9 +1118,8 @@ namespace EvleZo
 
             // Проход по таблице для заполнения строк
             var table2RowGroup = new TableRowGroup();
-            foreach (var item in sampleResults)
+            foreach (var sample in sampleResults)
             {
-                var sample = item;
                 var rowSample = UseHeaderGroupStyle ? CreateGroupHeaderRow() : CreateValueRow();
                 table2RowGroup.Rows.Add(rowSample);
                 var sampleIdCell = UseHeaderGroupStyle
@@ -1293,11 +1289,10 @@ namespace EvleZo
         /// <returns>Созданная ячейка.</returns>
         private static TableCell CreateCell(Pair<bool, string> value)
         {
-            var result = new TableCell(CreateParagraph(value.Second))
+            return new TableCell(CreateParagraph(value.Second))
                              {
                                  Foreground = value.First ? Brushes.Red : Brushes.Green
                              };
-            return result;
         }
 
         /// <summary>
