@@ -445,7 +445,7 @@ namespace EvleZo
 
             Table table = CreateTable();
 
-            var table1RowGroup = new TableRowGroup();
+            var headerRowGroup = new TableRowGroup();
 
             // Строки заголовка
             var headerRow = CreateHeaderRow();
@@ -455,11 +455,11 @@ namespace EvleZo
             // under the first data column.
             headerCell.RowSpan = 2;
             headerRow.Cells.Add(headerCell);
-            table1RowGroup.Rows.Add(headerRow);
-            table1RowGroup.Rows.Add(subHeaderRow);
+            headerRowGroup.Rows.Add(headerRow);
+            headerRowGroup.Rows.Add(subHeaderRow);
 
             // Столбец заголовка
-            table.RowGroups.Add(table1RowGroup);
+            table.RowGroups.Add(headerRowGroup);
 
             // Признаковые данные по колонкам
             var columnResultDictionary = new Dictionary<string, Dictionary<string, Pair<int, int>>>();
@@ -544,13 +544,13 @@ namespace EvleZo
             }
 
             // Проход по таблице для заполнения строк
-            var table2RowGroup = new TableRowGroup();
+            var bodyRowGroup = new TableRowGroup();
             foreach (var rowDictionary in rowResultDictionary)
             {
                 // In group style, row captions use plain cells, since the row itself already
                 // supplies the bold and colored look.
                 var row = UseHeaderGroupStyle ? CreateGroupHeaderRow() : CreateValueRow();
-                table2RowGroup.Rows.Add(row);
+                bodyRowGroup.Rows.Add(row);
                 var rowHeaderCell = UseHeaderGroupStyle
                     ? CreateCell(rowDictionary.Key)
                     : CreateHeaderCell(rowDictionary.Key);
@@ -583,7 +583,7 @@ namespace EvleZo
                 }
             }
 
-            double columnWidth = GetColumnWidth(table2RowGroup, 0);
+            double columnWidth = GetColumnWidth(bodyRowGroup, 0);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -592,7 +592,7 @@ namespace EvleZo
                             GridUnitType.Pixel)
                     });
 
-            table.RowGroups.Add(table2RowGroup);
+            table.RowGroups.Add(bodyRowGroup);
             flowDoc.Blocks.Add(table);
         }
 
@@ -696,7 +696,7 @@ namespace EvleZo
 
             Table table = CreateTable();
 
-            var table1RowGroup = new TableRowGroup();
+            var headerRowGroup = new TableRowGroup();
 
             // Строка заголовка
             var headerRow = CreateHeaderRow();
@@ -716,11 +716,11 @@ namespace EvleZo
             var sampleNameHeaderCell = CreateHeaderCell(DetailedResultsRes.SamplePosText);
             sampleNameHeaderCell.RowSpan = 2;
             headerRow.Cells.Add(sampleNameHeaderCell);
-            table1RowGroup.Rows.Add(headerRow);
-            table.RowGroups.Add(table1RowGroup);
+            headerRowGroup.Rows.Add(headerRow);
+            table.RowGroups.Add(headerRowGroup);
 
-            var table2RowGroup = new TableRowGroup();
-            var resultRowDictionary = new List<string>();
+            var bodyRowGroup = new TableRowGroup();
+            var resultColumnKeys = new List<string>();
 
             // Проход по таблице для заполнения
             foreach (var sampleAdditionalResultsRow in dataResults)
@@ -731,7 +731,7 @@ namespace EvleZo
                 // into a row that is never added to the table, and only its sub-rows appear.
                 if (sampleAdditionalResultsRow.First != null)
                 {
-                    table2RowGroup.Rows.Add(row);
+                    bodyRowGroup.Rows.Add(row);
                     var sampleIdCell = UseHeaderGroupStyle
                                            ? CreateCell(sampleAdditionalResultsRow.First.Name)
                                            : CreateHeaderCell(sampleAdditionalResultsRow.First.Name);
@@ -767,21 +767,21 @@ namespace EvleZo
                 foreach (var sampleResultsRow in sampleAdditionalResultsRow.Second)
                 {
                     // Добавляем ячейку с заголовком, если ее ранее не было
-                    if (!resultRowDictionary.Contains(sampleResultsRow.Key))
+                    if (!resultColumnKeys.Contains(sampleResultsRow.Key))
                     {
                         headerRow.Cells.Add(CreateHeaderCell(sampleResultsRow.Key));
-                        resultRowDictionary.Add(sampleResultsRow.Key);
+                        resultColumnKeys.Add(sampleResultsRow.Key);
                         // A newly discovered result column needs one extra cell in every body row
                         // added so far, so that later indexed writes stay within range. Rows
                         // created after this point get enough cells from the loop above.
-                        foreach (var bodyRow in table2RowGroup.Rows)
+                        foreach (var bodyRow in bodyRowGroup.Rows)
                         {
                             bodyRow.Cells.Add(new TableCell());
                         }
                     }
 
                     // Индекс, под которым храниться искомая колонка
-                    int index = resultRowDictionary.IndexOf(sampleResultsRow.Key) + additionalInfoColumnNumber;
+                    int index = resultColumnKeys.IndexOf(sampleResultsRow.Key) + additionalInfoColumnNumber;
 
                     // Добавляем информацию в строку
                     if (sampleResultsRow.Value.Count == 1 && sampleResultsRow.Value.First().Key == string.Empty)
@@ -806,7 +806,7 @@ namespace EvleZo
                                 // children of the sample row above.
                                 channelIdCell.Blocks.FirstBlock.Margin = new Thickness(30, 0, 5, 0);
                                 sampleChannelResultsValueRow.Cells.Add(channelIdCell);
-                                table2RowGroup.Rows.Add(sampleChannelResultsValueRow);
+                                bodyRowGroup.Rows.Add(sampleChannelResultsValueRow);
                                 for (int i = 0; i < headerRow.Cells.Count - 1; i++)
                                 {
                                     sampleChannelResultsValueRow.Cells.Add(CreateCell(string.Empty));
@@ -828,7 +828,7 @@ namespace EvleZo
                 }
             }
 
-            double columnWidth = GetColumnWidth(table2RowGroup, 0);
+            double columnWidth = GetColumnWidth(bodyRowGroup, 0);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -839,7 +839,7 @@ namespace EvleZo
 
             if (addBiomaterialColumn)
             {
-                columnWidth = GetColumnWidth(table2RowGroup, 1);
+                columnWidth = GetColumnWidth(bodyRowGroup, 1);
                 table.Columns.Add(
                     new TableColumn
                     {
@@ -851,7 +851,7 @@ namespace EvleZo
 
             // For a table with the biomaterial column, this measures cell 2 (positions); without
             // it, it measures cell 1. The remaining result columns stay auto-sized.
-            columnWidth = GetColumnWidth(table2RowGroup, additionalInfoColumnNumber - 1);
+            columnWidth = GetColumnWidth(bodyRowGroup, additionalInfoColumnNumber - 1);
             table.Columns.Add(
                 new TableColumn
                 {
@@ -860,7 +860,7 @@ namespace EvleZo
                         GridUnitType.Pixel)
                 });
 
-            table.RowGroups.Add(table2RowGroup);
+            table.RowGroups.Add(bodyRowGroup);
             flowDoc.Blocks.Add(table);
         }
 
@@ -892,17 +892,17 @@ namespace EvleZo
 
             Table table = CreateTable();
 
-            var table1RowGroup = new TableRowGroup();
+            var headerRowGroup = new TableRowGroup();
 
             // Строка заголовка
             var headerRow = CreateHeaderRow();
             var headerCell = CreateHeaderCell(string.Empty);
             headerRow.Cells.Add(headerCell);
-            table1RowGroup.Rows.Add(headerRow);
-            table.RowGroups.Add(table1RowGroup);
+            headerRowGroup.Rows.Add(headerRow);
+            table.RowGroups.Add(headerRowGroup);
 
-            var table2RowGroup = new TableRowGroup();
-            var resultRowDictionary = new List<string>();
+            var bodyRowGroup = new TableRowGroup();
+            var resultColumnKeys = new List<string>();
 
             // Проход по таблице для заполнения
             foreach (var sampleAdditionalResultsRow in dataResults)
@@ -914,7 +914,7 @@ namespace EvleZo
                 // empty name so that only per-channel sub-rows appear.
                 if (!string.IsNullOrEmpty(sampleAdditionalResultsRow.First))
                 {
-                    table2RowGroup.Rows.Add(row);
+                    bodyRowGroup.Rows.Add(row);
                     var sampleIdCell = UseHeaderGroupStyle
                                            ? CreateCell(sampleAdditionalResultsRow.First)
                                            : CreateHeaderCell(sampleAdditionalResultsRow.First);
@@ -931,18 +931,18 @@ namespace EvleZo
                 foreach (var sampleResultsRow in sampleAdditionalResultsRow.Second)
                 {
                     // Добавляем ячейку с заголовком, если ее ранее не было
-                    if (!resultRowDictionary.Contains(sampleResultsRow.Key))
+                    if (!resultColumnKeys.Contains(sampleResultsRow.Key))
                     {
                         headerRow.Cells.Add(CreateHeaderCell(sampleResultsRow.Key));
-                        resultRowDictionary.Add(sampleResultsRow.Key);
-                        foreach (var bodyRow in table2RowGroup.Rows)
+                        resultColumnKeys.Add(sampleResultsRow.Key);
+                        foreach (var bodyRow in bodyRowGroup.Rows)
                         {
                             bodyRow.Cells.Add(new TableCell());
                         }
                     }
 
                     // Индекс, под которым храниться искомая колонка
-                    int index = resultRowDictionary.IndexOf(sampleResultsRow.Key) + 1;
+                    int index = resultColumnKeys.IndexOf(sampleResultsRow.Key) + 1;
 
                     // Добавляем информацию в строку
                     if (sampleResultsRow.Value.Count == 1 && sampleResultsRow.Value.First().Key == string.Empty)
@@ -963,7 +963,7 @@ namespace EvleZo
                                 channelIdCell.Blocks.FirstBlock.TextAlignment = TextAlignment.Right;
                                 channelIdCell.Blocks.FirstBlock.Margin = new Thickness(30, 0, 5, 0);
                                 sampleChannelResultsValueRow.Cells.Add(channelIdCell);
-                                table2RowGroup.Rows.Add(sampleChannelResultsValueRow);
+                                bodyRowGroup.Rows.Add(sampleChannelResultsValueRow);
                                 for (int i = 0; i < headerRow.Cells.Count - 1; i++)
                                 {
                                     sampleChannelResultsValueRow.Cells.Add(new TableCell());
@@ -984,7 +984,7 @@ namespace EvleZo
                 }
             }
 
-            double columnWidth = GetColumnWidth(table2RowGroup, 0);
+            double columnWidth = GetColumnWidth(bodyRowGroup, 0);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -993,7 +993,7 @@ namespace EvleZo
                             GridUnitType.Pixel)
                     });
 
-            table.RowGroups.Add(table2RowGroup);
+            table.RowGroups.Add(bodyRowGroup);
             flowDoc.Blocks.Add(table);
         }
 
@@ -1010,7 +1010,7 @@ namespace EvleZo
 
             Table table = CreateTable();
 
-            var table1RowGroup = new TableRowGroup();
+            var headerRowGroup = new TableRowGroup();
 
             // Строки заголовка
             var headerRow = CreateHeaderRow();
@@ -1027,10 +1027,10 @@ namespace EvleZo
             headerRow.Cells.Add(sampleIdHeaderCell);
             headerRow.Cells.Add(biomaterialHeaderCell);
             headerRow.Cells.Add(samplePosHeaderCell);
-            table1RowGroup.Rows.Add(headerRow);
-            table1RowGroup.Rows.Add(subHeaderRow);
-            table1RowGroup.Rows.Add(subHeaderSubRow);
-            table.RowGroups.Add(table1RowGroup);
+            headerRowGroup.Rows.Add(headerRow);
+            headerRowGroup.Rows.Add(subHeaderRow);
+            headerRowGroup.Rows.Add(subHeaderSubRow);
+            table.RowGroups.Add(headerRowGroup);
 
             // Признаковые данные по колонкам
             var columnResultDictionary = new Dictionary<string, Dictionary<string, Dictionary<string, Pair<int, int>>>>();
@@ -1117,11 +1117,11 @@ namespace EvleZo
             }
 
             // Проход по таблице для заполнения строк
-            var table2RowGroup = new TableRowGroup();
+            var bodyRowGroup = new TableRowGroup();
             foreach (var sample in sampleResults)
             {
                 var rowSample = UseHeaderGroupStyle ? CreateGroupHeaderRow() : CreateValueRow();
-                table2RowGroup.Rows.Add(rowSample);
+                bodyRowGroup.Rows.Add(rowSample);
                 var sampleIdCell = UseHeaderGroupStyle
                                        ? CreateCell(sample.First.Name)
                                        : CreateHeaderCell(sample.First.Name);
@@ -1173,7 +1173,7 @@ namespace EvleZo
                 }
             }
 
-            double columnWidth = GetColumnWidth(table2RowGroup, 0);
+            double columnWidth = GetColumnWidth(bodyRowGroup, 0);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -1181,7 +1181,7 @@ namespace EvleZo
                             columnWidth,
                             GridUnitType.Pixel)
                     });
-            columnWidth = GetColumnWidth(table2RowGroup, 1);
+            columnWidth = GetColumnWidth(bodyRowGroup, 1);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -1189,7 +1189,7 @@ namespace EvleZo
                             columnWidth,
                             GridUnitType.Pixel)
                     });
-            columnWidth = GetColumnWidth(table2RowGroup, 2);
+            columnWidth = GetColumnWidth(bodyRowGroup, 2);
             table.Columns.Add(
                 new TableColumn
                     {
@@ -1198,7 +1198,7 @@ namespace EvleZo
                             GridUnitType.Pixel)
                     });
 
-            table.RowGroups.Add(table2RowGroup);
+            table.RowGroups.Add(bodyRowGroup);
             flowDoc.Blocks.Add(table);
         }
 
