@@ -11,7 +11,7 @@ namespace EvleZo
 		public viewSimpleGrid()
 		{
 			this.InitializeComponent();
-			DataContextChanged += (new DependencyPropertyChangedEventHandler(SimpleGrid_DataContextChanged));
+			DataContextChanged += SimpleGrid_DataContextChanged;
 		}
 
 		private void SimpleGrid_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
