@@ -50,7 +50,7 @@ namespace EvleZo.DbConnectionControls
         /// Unknown settings are kept verbatim and untrimmed, in input order, and are written after
         /// the known ones.
         /// </summary>
-        List<string> _connectionParamsNotInConnectionString = new List<string>();
+        List<string> _extendedParams = new List<string>();
 
 
 
@@ -77,9 +77,7 @@ namespace EvleZo.DbConnectionControls
         {
             if (!string.IsNullOrEmpty(connectionString))
             {
-                var connectionTemp = connectionString;
-
-                var paramsTemp = connectionTemp.Split(new char[] {';'});
+                var paramsTemp = connectionString.Split(new char[] {';'});
 
                 foreach (var param in paramsTemp)
                 {
@@ -118,7 +116,7 @@ namespace EvleZo.DbConnectionControls
                             //(connection string is an ordered collection of 'param=value;'
                         else if (storeExtendedParams)
                         {
-                            _connectionParamsNotInConnectionString.Add(param);
+                            _extendedParams.Add(param);
                         }
                     }
                 }
@@ -149,7 +147,7 @@ namespace EvleZo.DbConnectionControls
             AddParamValue(builder, "Database", DbName);
             AddParamValue(builder, "CharSet", CharSet);
 
-            foreach (var param in _connectionParamsNotInConnectionString)
+            foreach (var param in _extendedParams)
             {
                 builder.Append(param).Append(';');
             }
